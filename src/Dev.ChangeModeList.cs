@@ -276,8 +276,8 @@ namespace ZENLEREX.Client.Dev
 					QueryOperation();
 					break;
 				case "SysHelpButton":
-					// Help is raised by sending F1 to the window instead of opening it directly.
-					System.Windows.Forms.SendKeys.Send("{F1}");
+					// Help is raised by passing F1 to the window's key handling instead of opening it directly.
+					OnKeyDown(new KeyEventArgs(Keys.F1));
 					break;
 				case "ExitButton":
 					Close();
