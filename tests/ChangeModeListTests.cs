@@ -52,7 +52,7 @@ namespace ZENLEREX.Client.Tests
 				Dev_ChangeModeEdit Edit=Top as Dev_ChangeModeEdit;
 				if(Edit==null && Top!=List)
 				{
-					Messages.Add((string)Top.GetType().GetField("msgbox_text",Hidden).GetValue(Top));
+					Messages.Add((string)Top.GetType().GetField("msgbox_text",Hidden)?.GetValue(Top));
 					Top.Close();
 				}
 				else if(Edit!=null && !Busy)
@@ -61,14 +61,20 @@ namespace ZENLEREX.Client.Tests
 					Busy=true;
 					Edit.BeginInvoke((MethodInvoker)delegate
 					{
-						if(Next<Steps.Length)
-							Steps[Next++](Edit);
-						else
+						try
 						{
-							Messages.Add("open");
-							Edit.Close();
+							if(Next<Steps.Length)
+								Steps[Next++](Edit);
+							else
+							{
+								Messages.Add("open");
+								Edit.Close();
+							}
 						}
-						Busy=false;
+						finally
+						{
+							Busy=false;
+						}
 					});
 				}
 			};
