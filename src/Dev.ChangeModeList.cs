@@ -195,6 +195,7 @@ namespace ZENLEREX.Client.Dev
 			Form.QueryData=QueryReturnTable;
 			Form.OperationState=(int)C_AddState.C_INSERT;
 			Form.ShowDialog();
+			Form.Dispose();
 		}
 		#endregion
 		#region 浏览操作
@@ -221,6 +222,7 @@ namespace ZENLEREX.Client.Dev
 			// Passing the list's table lets the dialog write saved rows back into the grid.
 			Form.QueryData=QueryReturnTable;
 			Form.ShowDialog();
+			Form.Dispose();
 		}
 		#endregion
 		#region 删除按钮操作

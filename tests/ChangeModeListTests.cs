@@ -142,8 +142,10 @@ namespace ZENLEREX.Client.Tests
 		public void AddInsertsAndStaysOpenCleared()
 		{
 			string Code=null;
-			Drive(()=>Key(Keys.F5),Edit=>{Input(Edit,"ChangeModeCode").Text="05";Input(Edit,"ChangeModeName").Text="报废";Save(Edit);},Edit=>Code=Input(Edit,"ChangeModeCode").Text);
+			Form Dialog=null;
+			Drive(()=>Key(Keys.F5),Edit=>{Input(Edit,"ChangeModeCode").Text="05";Input(Edit,"ChangeModeName").Text="报废";Save(Edit);},Edit=>{Code=Input(Edit,"ChangeModeCode").Text;Dialog=Edit;});
 			Assert.Equal(new[]{"保存完毕！","open"},Messages);
+			Assert.True(Dialog.IsDisposed);
 			Assert.Equal("",Code);
 			Assert.Equal("报废",Cell(4,"ChangeModeName"));
 			Assert.Equal("False",Cell(4,"FixedFlag"));
@@ -162,9 +164,11 @@ namespace ZENLEREX.Client.Tests
 		[Fact]
 		public void UpdateSavesShowsAndCloses()
 		{
+			Form Dialog=null;
 			Grid.CurrentCell=Grid[0,2];
-			Drive(()=>Key(Keys.F3),Edit=>{Input(Edit,"ChangeModeName").Text="受赠";Save(Edit);});
+			Drive(()=>Key(Keys.F3),Edit=>{Input(Edit,"ChangeModeName").Text="受赠";Dialog=Edit;Save(Edit);});
 			Assert.Equal(new[]{"保存完毕！"},Messages);
+			Assert.True(Dialog.IsDisposed);
 			Assert.Equal("受赠",Cell(2,"ChangeModeName"));
 			Assert.Equal("受赠",Stored().Rows.Find("03")["ChangeModeName"]);
 		}
