@@ -16,6 +16,7 @@ namespace ZENLEREX.Win.Common
 		{
 			this.DataFile=DataFile;
 			Data.ReadXml(DataFile);
+			Data.AcceptChanges();
 		}
 
 		public bool Execute(DataSet InPut,out DataSet OutPut)
@@ -57,8 +58,11 @@ namespace ZENLEREX.Win.Common
 							Row.Delete();
 						break;
 				}
-				Data.AcceptChanges();
-				Data.WriteXml(DataFile,XmlWriteMode.WriteSchema);
+				if(Data.HasChanges())
+				{
+					Data.AcceptChanges();
+					Data.WriteXml(DataFile,XmlWriteMode.WriteSchema);
+				}
 				return true;
 			}
 			catch(Exception Ex)
