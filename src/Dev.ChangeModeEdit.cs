@@ -86,13 +86,11 @@ namespace ZENLEREX.Client.Dev
 			// the list's table when one was passed in. Returns true only when the server call
 			// succeeds; invalid input returns false before any call.
 			bool Flag=false;
-			DataSet ds;
+			DataSet ds=null;
 			if(!CommonlyInputDataValidity())
 			{
 				return false;
 			}
-			Flag=false;
-			ds=null;
 			// Only insert and update build a request; in browse state ds stays null when it
 			// reaches the server call.
 			if(OperationState==(int)C_AddState.C_INSERT)
