@@ -118,7 +118,7 @@ namespace ZENLEREX.Win.Frm
 			DataTable Table=ds.Tables.Add(MainTableName);
 			foreach(TextBox Input in Inputs)
 				Table.Columns.Add(Input.Name);
-			Table.Rows.Add(Inputs.ConvertAll(Input=>(object)Input.Text.Trim()).ToArray());
+			Table.Rows.Add(Inputs.ConvertAll(Input=>Input.Text.Trim()).ToArray());
 		}
 
 		/// <summary>
